@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TestUI : MonoBehaviour
+{
+    public void OnInvincibleClick()
+    {
+        JumperBhr.S.Invincible();
+    }
+}
