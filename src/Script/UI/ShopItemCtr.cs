@@ -1,6 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+public enum ShopType {Money, Bean, Ad};
+public enum ShopItemType {hp, star};
+
 public class ShopItemCtr : MonoBehaviour
 {
     private void Start()

@@ -12,6 +12,8 @@ namespace ParadoxNotion.Internal
 {
     partial class AOTDummy
     {
+        object o = null;
+
         void FlowCanvas_ValueHandler_Delegate()
         {
         }

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum BeanType {Copper, Sliver, Gold};
+
 [ExecuteInEditMode]
 public class BeanBhr : MonoBehaviour
 {
