@@ -461,7 +461,7 @@ public class JumperBhr : MonoBehaviour
     public void PlayerBeConfused(bool flag)
     {
         animator.SetBool ("confuse", flag);
-        notConfused = flag;
+        notConfused = !flag;
     }
 
     bool notConfused = true;

@@ -137,7 +137,7 @@ public class StageDirector : MonoBehaviour
     {
         Time.timeScale = 0f;
 
-        if (JumperBhr.S.Save("play", 1) == false)
+        if (test == false && JumperBhr.S.Save("play", 1) == false)
         {
             jumperDieFlag = false;
             yield break;
