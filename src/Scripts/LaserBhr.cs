@@ -51,8 +51,8 @@ public class LaserBhr : MonoBehaviour
             
             int count = positionList.Count;
             positionList.CopyTo(0, positionArray, 0, count);
-            lr.SetPositions(positionArray);
             lr.positionCount = count;
+            lr.SetPositions(positionArray);
         }
         else
         {
