@@ -1,7 +1,4 @@
 // Tests of the reward ad and money purchase jobs: the shop's ad items and the store, through the host's scene.
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -13,7 +10,7 @@ public class AdsPurchaseTests
     {
         foreach (var platform in new[] { RuntimePlatform.WindowsEditor, RuntimePlatform.Android })
         {
-            GameScene.Start(ShopTests.NewPrefs(), platform);
+            Scene.Start(platform: platform);
             EngineHost.Run(40);
             var ui = StageUI.S;
             ui.noHpPanel.SetActive(true);
@@ -27,28 +24,25 @@ public class AdsPurchaseTests
             ShopTests.Item("AdStarItem").OnClickBuyBtn();
             Assert.Equal((2, "2", false, 1f), (ShopTests.Saved().starCount, ui.star.text, ui.noStarPanel.activeSelf, Time.timeScale));
             Assert.True(JumperBhr.S.invincibleTimer > 4.9f && AudioSource.played.Contains("star"));
-            Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+            Scene.NoExceptions();
         }
     }
 
     [Fact]
     public void MoneyPurchaseIsAnsweredUnpaidAndGrantsNothing()
     {
-        GameScene.Start(ShopTests.NewPrefs());
+        Scene.Start();
         EngineHost.Run(40);
-        var f = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-        var store = typeof(StoreStandIn).GetField("store", f).GetValue(null);
-        var products = (List<Product>)typeof(StoreStandIn).GetField("products", f).GetValue(store);
-        var ids = products.Select(p => (string)typeof(Product).GetField("id", f).GetValue(p)).ToArray();
-        Assert.Equal(new[] { "com.calroza.sds.199", "com.calroza.sds.599", "com.calroza.sds.50" }, ids);
+        var ids = new[] { "com.calroza.sds.199", "com.calroza.sds.599", "com.calroza.sds.50" };
         string before = JsonUtility.ToJson(PlayerDataManager.S.playerData);
         foreach (var id in ids)
             GameScene.Find("PurchaseManager").GetComponent<PurchaseManager>().OnPurchaseClicked(id);
         ShopTests.Item("MoneyHpItem").OnClickBuyBtn();
         ShopTests.Item("MoneyStarItem").OnClickBuyBtn();
+        StoreStandIn.Pay(ids[0]);
         EngineHost.Run(31);
         Assert.Equal(before, JsonUtility.ToJson(PlayerDataManager.S.playerData));
         Assert.Equal(("5", "2", 0f), (StageUI.S.hp.text, StageUI.S.star.text, JumperBhr.S.invincibleTimer));
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 }

@@ -1,6 +1,4 @@
 // Tests of the sounds and music job: AudioManager as the game calls it, with its error paths.
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,12 +7,7 @@ public class AudioTests
 {
     static AudioManager Start(string prefs)
     {
-        EngineHost.Reset();
-        Input.Reset();
-        AudioSource.played.Clear();
-        PlayerPrefs.path = null;
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.path = prefs;
+        Scene.Empty(prefs);
         return new GameObject("AudioManager").AddComponent<AudioManager>();
     }
 
@@ -55,7 +48,7 @@ public class AudioTests
     [Fact]
     public void MusicCrossFadesInRealTimeAndMutesAreKept()
     {
-        string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+        var prefs = Scene.NewPrefs();
         var am = Start(prefs);
         var clip = new AudioClip("open");
         am.PlayMusic(clip);
@@ -86,6 +79,5 @@ public class AudioTests
         am = Start(prefs);
         Assert.False(am.MusicMute);
         Assert.True(am.SoundMute);
-        File.Delete(prefs);
     }
 }

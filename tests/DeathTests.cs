@@ -1,5 +1,4 @@
 // Issue 10: dying and respawning at the last save point, eight tries, HP running out, stars making the jumper invincible.
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,17 +8,6 @@ public class DeathTests
     static PlayerData Data { get { return PlayerDataManager.S.playerData; } }
 
     static bool Alive() { return JumperBhr.S != null && Time.timeScale == 1; }
-
-    static bool Until(Func<bool> done, int max = 400)
-    {
-        for (int n = 0; !done(); n++)
-        {
-            if (n == max)
-                return false;
-            EngineHost.Frame();
-        }
-        return true;
-    }
 
     static void Laser() { JumperBhr.S.gameObject.SendMessage("OnLaser", new GameObject("Laser"), SendMessageOptions.DontRequireReceiver); }
 
@@ -32,14 +20,12 @@ public class DeathTests
         return g;
     }
 
-    static int[] Stages() { return Enumerable.Range(-1, 5).Where(i => GameObject.Find($"Stage{i:000}m") != null).ToArray(); }
-
     [Fact]
     public void DiesOnTheThornOrFallingAndRespawnsAtTheLastSavePoint()
     {
         Scene.Start();
         Input.SetAxis("Horizontal", -1);
-        Assert.True(Until(() => Time.timeScale == 0));
+        Scene.Until(() => Time.timeScale == 0);
         var j = JumperBhr.S;
         Assert.Equal(1, j.sr.GetComponent<Animator>().GetTriggerCount("hit"));
         Assert.Contains("\"playCount\":1", PlayerPrefs.GetString("PlayerDataJson"));
@@ -47,52 +33,54 @@ public class DeathTests
         Assert.True(j != null && !AudioSource.played.Contains("die"));
         EngineHost.Run(10);
         Assert.True(j == null && AudioSource.played.Contains("die") && GameObject.Find("DeathEffect(Clone)") != null);
-        Assert.True(Until(() => FullScreenMask.S.image.enabled));
-        Assert.Equal(new[] { -1, 0, 1 }, Stages());
-        Assert.True(Until(() => !Stages().Contains(0)));
+        Scene.Until(() => FullScreenMask.S.image.enabled);
+        Assert.Equal(new[] { -1, 0, 1 }, Scene.Loaded());
+        Scene.Until(() => !Scene.Loaded().Contains(0));
         Assert.True(JumperBhr.S == null && Time.timeScale == 0);
-        Assert.True(Until(Alive, 20));
+        Scene.Until(Alive, 20);
         Assert.Equal(StageDirector.S.jumpInitPoint.position, JumperBhr.S.transform.position);
-        Assert.Equal(new[] { -1, 0, 1 }, Stages());
+        Assert.Equal(new[] { -1, 0, 1 }, Scene.Loaded());
         Assert.Equal(1, Data.deathCount);
         Assert.Equal("4", StageUI.S.hp.text);
         EngineHost.Run(45);
         Assert.False(FullScreenMask.S.image.enabled);
         Input.SetAxis("Horizontal", 1);
-        var flag = GameObject.Find("Stage000m").transform.Find("SavePoint");
+        var flag = SavePointTests.SavePoint(0);
         JumperBhr.S.transform.position = new Vector3(5.5f, flag.position.y + flag.GetComponent<BoxCollider2D>().offset.y, 0);
         JumperBhr.S.selfRigidbody.velocity = Vector2.zero;
-        Assert.True(Until(() => JumperBhr.S.transform.position.x < 0, 30));
+        Scene.Until(() => JumperBhr.S.transform.position.x < 0, 30);
         Input.SetAxis("Horizontal", 0);
         Assert.Equal(0, Data.currentStageIndex);
-        Assert.True(Until(() => Time.timeScale == 0));
+        Scene.Until(() => Time.timeScale == 0);
         Assert.True(JumperBhr.S.transform.position.y < StageCamera.S.transform.position.y - 9.4f);
-        Assert.True(Until(Alive));
-        Assert.Equal(GameObject.Find("Stage000m").transform.Find("SavePoint").position, JumperBhr.S.transform.position);
-        Assert.Equal(new[] { 0, 1 }, Stages());
+        Scene.Until(Alive);
+        Assert.Equal(SavePointTests.SavePoint(0).position, JumperBhr.S.transform.position);
+        Assert.Equal(new[] { 0, 1 }, Scene.Loaded());
         Assert.Equal(1, Data.playCount);
         Assert.Equal("3", StageUI.S.hp.text);
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 
     [Fact]
     public void TheEighthTryOpensTheTipWithStarsOrTheNoStarAlertWithout()
     {
-        Scene.Start();
-        EngineHost.Run(1);
+        Scene.Play();
         Data.hpCount = 20;
         var hazard = VoidAt(StageDirector.S.jumpInitPoint.position);
         for (int i = 1; i <= 7; i++)
-            Assert.True(Until(() => !Alive()) && Until(Alive));
+        {
+            Scene.Until(() => !Alive());
+            Scene.Until(Alive);
+        }
         Assert.Equal(new[] { 7, 7 }, new[] { Data.deathCount, Data.playCount });
         Assert.Equal("13", StageUI.S.hp.text);
-        Assert.True(Until(() => !Alive()));
+        Scene.Until(() => !Alive());
         EngineHost.Run(200);
         Assert.True(JumperBhr.S != null && Time.timeScale == 0 && StageUI.S.tipUI.activeSelf);
         Assert.Equal(7, Data.deathCount);
         UnityEngine.Object.Destroy(hazard);
         StageUI.S.OnClickCloseTipBtn();
-        Assert.True(Until(Alive));
+        Scene.Until(Alive);
         Assert.Equal(new[] { 8, 1 }, new[] { Data.deathCount, Data.playCount });
         Data.playCount = 7;
         Laser();
@@ -107,19 +95,18 @@ public class DeathTests
         EngineHost.Run(200);
         Assert.True(JumperBhr.S != null && Time.timeScale == 0 && StageUI.S.noStarPanel.activeSelf);
         StageUI.S.OnClickCloseStarAlertBtn();
-        Assert.True(Until(Alive));
+        Scene.Until(Alive);
         Assert.Equal(new[] { 9, 1 }, new[] { Data.deathCount, Data.playCount });
     }
 
     [Fact]
     public void OutOfHpShowsZeroAndTheNoHpAlertThenTheMenu()
     {
-        Scene.Start();
-        EngineHost.Run(1);
+        Scene.Play();
         for (int hp = 4; hp >= 0; hp--)
         {
             Laser();
-            Assert.True(Until(Alive));
+            Scene.Until(Alive);
             Assert.Equal(hp.ToString(), StageUI.S.hp.text);
         }
         EngineHost.Run(1);
@@ -133,9 +120,7 @@ public class DeathTests
     [Fact]
     public void AStarMakesTheJumperInvincibleForAWhile()
     {
-        Scene.Start();
-        EngineHost.Run(10);
-        var j = JumperBhr.S;
+        var j = Scene.Play(10);
         var anim = j.sr.GetComponent<Animator>();
         var skill = StageUI.S.starSkill.gameObject.AddComponent<TestUI>();
         AudioSource.played.Clear();

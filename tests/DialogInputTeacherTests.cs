@@ -1,39 +1,21 @@
 // Tests of the dialogs, gamepad input, teacher and first-jumper jobs, in the host's stage scene.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class DialogInputTeacherTests
 {
-    static string prefs;
-
-    static void Start()
-    {
-        if (prefs != null)
-            File.Delete(prefs);
-        prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
-        GameScene.Start(prefs);
-        EngineHost.Run(2);
-    }
-
     static void Seconds(float s) { EngineHost.Run((int)Math.Round(s * 60)); }
 
     static T Body<T>(string name, float x, float y, string tag) where T : MonoBehaviour
     {
-        var g = new GameObject(name);
-        g.SetActive(false);
+        var g = Scene.Go(name, x, y, null, GameScene.PlayerLayer);
         g.tag = tag;
-        g.layer = GameScene.PlayerLayer;
-        g.transform.position = new Vector3(x, y, 0);
-        var rb = g.AddComponent<Rigidbody2D>();
-        rb.gravityScale = 2;
-        g.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+        Scene.Body(g, 2);
+        Scene.Box(g, 0.8f, 0.8f);
         g.AddComponent<FixedJoint2D>().enabled = false;
-        var sprite = new GameObject("Sprite");
-        sprite.transform.SetParent(g.transform, false);
-        sprite.AddComponent<SpriteRenderer>();
+        Scene.Go("Sprite", x, y, g.transform).AddComponent<SpriteRenderer>();
         return g.AddComponent<T>();
     }
 
@@ -65,7 +47,7 @@ public class DialogInputTeacherTests
     [Fact]
     public void DialogBoxesTypeOutUnderTheirOwnerAndAreCleaned()
     {
-        Start();
+        Scene.Play(2);
         var owner = JumperBhr.S.gameObject;
         DialogManager.S.ShowDialog("Hello", 5, true, owner, new Vector3(0, 1, 0));
         var d = owner.GetComponentInChildren<DialogBhr>();
@@ -88,13 +70,13 @@ public class DialogInputTeacherTests
         DialogManager.S.CleanDialogs();
         EngineHost.Frame();
         Assert.Empty(owner.GetComponentsInChildren<DialogBhr>());
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 
     [Fact]
     public void GamepadButtonsAndTriggersGiveEdgesOnce()
     {
-        Start();
+        Scene.Play(2);
         Input.SetButton("A", true);
         EngineHost.Frame();
         Assert.True(InputExt.ButtonDownA && InputExt.ButtonA && InputExt.AnyButtonDown() && InputExt.AnyOpButtonDown());
@@ -125,7 +107,7 @@ public class DialogInputTeacherTests
     [Fact]
     public void TeacherBouncesWrapsHangsOnClayAndDies()
     {
-        Start();
+        Scene.Play(2);
         var a = Teacher(-5, 1);
         float maxVy = 0, minY = 1;
         for (int i = 0; i < 60; i++, EngineHost.Frame())
@@ -141,7 +123,7 @@ public class DialogInputTeacherTests
         var thorn = new GameObject("Thorn");
         thorn.layer = GameScene.EnemyLayer;
         thorn.transform.position = a.transform.position;
-        thorn.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+        Scene.Box(thorn, 0.6f, 0.6f);
         EngineHost.Run(10);
         Assert.True(a == null);
         Assert.Equal(-5.8f, Effect().x, 2);
@@ -176,13 +158,13 @@ public class DialogInputTeacherTests
         EngineHost.Run(10);
         Assert.True(b == null);
         Assert.InRange(Effect().x - laser.transform.position.x, 2f, 3f);
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 
     [Fact]
     public void FirstJumperSteersBouncesAndHandsItsFallToTheDirector()
     {
-        Start();
+        Scene.Play(2);
         var j = Body<JumperBhr1>("Jumper1", -4.5f, 0, "Untagged");
         j.selfRigidbody = j.GetComponent<Rigidbody2D>();
         j.clayJoint = j.GetComponent<FixedJoint2D>();
@@ -227,6 +209,6 @@ public class DialogInputTeacherTests
         Assert.Equal(1, PlayerDataManager.S.playerData.deathCount);
         Assert.Contains("die", AudioSource.played);
         Assert.Same(j, JumperBhr1.S);
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 }

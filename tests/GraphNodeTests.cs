@@ -49,19 +49,10 @@ public class GraphNodeTests
         ((FlowInput)n.GetInputPort("In")).Call(new Flow());
     }
 
-    static void Start()
-    {
-        EngineHost.Reset();
-        Input.Reset();
-        AudioSource.played.Clear();
-        PlayerPrefs.path = null;
-        PlayerPrefs.DeleteAll();
-    }
-
     [Fact]
     public void TweenNodeMovesCallsOutThenOnCompleteAndDiesWithItsAgent()
     {
-        Start();
+        Scene.Empty();
         var agent = new GameObject("Graph");
         var target = new GameObject("Target").transform;
         var node = Node<DOMoveNode>(agent.transform);
@@ -93,7 +84,7 @@ public class GraphNodeTests
     [Fact]
     public void AudioNodesReachTheAudioManagerOrDoNothing()
     {
-        Start();
+        Scene.Empty();
         var clip = new AudioClip("hit");
         var play = Node<PlaySoundNode>();
         Set(play, "AudioClip", clip);
@@ -120,7 +111,7 @@ public class GraphNodeTests
     [Fact]
     public void BlackboardNodesAnswerWithTheDefaultWhereMissing()
     {
-        Start();
+        Scene.Empty();
         var bb = new GameObject("BB").AddComponent<Blackboard>();
         bb.variables["hp"] = new Variable { value = 3 };
         var has = Node<HasVariable>();

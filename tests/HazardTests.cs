@@ -1,6 +1,4 @@
 // Tests of the hazards and enemies job: each hazard built into the stage scene as its prefab holds it, run by frames.
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,12 +14,10 @@ public class HazardTests
     }
 
     // The stage scene with its jumper held still at (x, y).
-    static JumperBhr Scene(float x = 0, float y = 3)
+    static JumperBhr Held(float x = 0, float y = 3)
     {
-        GameScene.Start(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs"));
-        EngineHost.Run(2);
+        var j = Scene.Play(2);
         new GameObject("Ticker").AddComponent<Ticker>();
-        var j = JumperBhr.S;
         j.enabled = false;
         j.selfRigidbody.isKinematic = true;
         j.selfRigidbody.velocity = Vector2.zero;
@@ -36,32 +32,7 @@ public class HazardTests
             EngineHost.Frame();
     }
 
-    static GameObject Go(string name, float x, float y, Transform parent = null, int layer = 0)
-    {
-        var g = new GameObject(name);
-        g.SetActive(parent != null);
-        g.transform.SetParent(parent, false);
-        g.transform.position = new Vector3(x, y, 0);
-        g.layer = layer;
-        return g;
-    }
-
-    static Rigidbody2D Body(GameObject g)
-    {
-        var rb = g.AddComponent<Rigidbody2D>();
-        rb.gravityScale = 0;
-        return rb;
-    }
-
-    static BoxCollider2D Box(GameObject g, float w, float h, bool trigger = true)
-    {
-        var c = g.AddComponent<BoxCollider2D>();
-        c.size = new Vector2(w, h);
-        c.isTrigger = trigger;
-        return c;
-    }
-
-    static void Solid(float x, float y, float w, float h) { Box(Go("Wall", x, y, null, GameScene.GroundLayer), w, h, false).gameObject.SetActive(true); }
+    static void Solid(float x, float y, float w, float h) { Scene.Box(Scene.Go("Wall", x, y, null, GameScene.GroundLayer), w, h).gameObject.SetActive(true); }
 
     static void Near(float x, float y, Vector3 v) { Assert.True(Mathf.Abs(v.x - x) < 0.01f && Mathf.Abs(v.y - y) < 0.01f, $"{v}"); }
 
@@ -70,27 +41,27 @@ public class HazardTests
         Assert.Equal(dead ? 1 : 0, j.sr.GetComponent<Animator>().GetTriggerCount("hit"));
         Assert.Equal(dead ? 0f : 1f, Time.timeScale);
         Assert.Equal(dead ? 1 : 0, PlayerDataManager.S.playerData.playCount);
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 
     [Fact]
     public void BlackBulletsAndCrossesKillTheJumperTheyTouch()
     {
-        var j = Scene();
-        var bullets = new[] { Go("Bullet", 20, 3), Go("Bullet", 3, 3), Go("Bullet", 0.5f, 3) };
+        var j = Held();
+        var bullets = new[] { Scene.Go("Bullet", 20, 3), Scene.Go("Bullet", 3, 3), Scene.Go("Bullet", 0.5f, 3) };
         foreach (var g in bullets)
         {
-            g.AddComponent<BlackBulletBhr>().selfRigidbody = Body(g);
-            Box(g, 0.3f, 0.3f);
+            g.AddComponent<BlackBulletBhr>().selfRigidbody = Scene.Body(g);
+            Scene.Box(g, 0.3f, 0.3f, true);
             g.SetActive(true);
         }
         EngineHost.Run(2);
         Assert.True(bullets[0] == null && bullets[1] != null && bullets[2] == null);
         Killed(j);
-        j = Scene();
-        var cross = Go("BlackCross", -1.5f, 3);
+        j = Held();
+        var cross = Scene.Go("BlackCross", -1.5f, 3);
         var cb = cross.AddComponent<BlackCrossBhr>();
-        var box = Box(cross, 0.5f, 0.5f);
+        var box = Scene.Box(cross, 0.5f, 0.5f, true);
         cross.SetActive(true);
         Steps(2);
         var fire = new[] { (-0.8f, 1f), (-0.25f, 1.5f), (0f, 2.5f) };
@@ -108,31 +79,31 @@ public class HazardTests
     [Fact]
     public void FlowerShootersAndGunsShootOnTheirIntervalsWithTheShotSound()
     {
-        Scene();
-        var teacher = Go("Teacher", 6, 3);
+        Held();
+        var teacher = Scene.Go("Teacher", 6, 3);
         teacher.tag = "Teacher";
         teacher.SetActive(true);
         EngineHost.BeginAsset();
         var bullet = new GameObject("FlowerBullet");
         var fb = bullet.AddComponent<BlackFlowerBulletBhr>();
-        fb.selfRigidbody = Body(bullet);
+        fb.selfRigidbody = Scene.Body(bullet);
         fb.lifeTime = 0.5f;
-        var gunBullet = Body(new GameObject("GunBullet")).gameObject;
+        var gunBullet = Scene.Body(new GameObject("GunBullet")).gameObject;
         EngineHost.EndAsset();
-        var flower = Go("BlackFlowerShooter", -3, 8);
+        var flower = Scene.Go("BlackFlowerShooter", -3, 8);
         flower.transform.rotation = Quaternion.Euler(0, 0, 90);
         var fs = flower.AddComponent<BlackFlowerShooterBhr>();
-        fs.sr = Go("Sprite", -3, 8, flower.transform).AddComponent<SpriteRenderer>();
+        fs.sr = Scene.Go("Sprite", -3, 8, flower.transform).AddComponent<SpriteRenderer>();
         var anim = fs.sr.gameObject.AddComponent<Animator>();
-        fs.emitPoint = Go("EmitPoint", -3, 8.5f, flower.transform).transform;
+        fs.emitPoint = Scene.Go("EmitPoint", -3, 8.5f, flower.transform).transform;
         fs.prefabFlowerBullet = bullet;
         fs.shooterInterval = 1;
         fs.shootSpeed = 3;
         fs.clipShoot = new AudioClip("flower");
-        var gun = Go("Gun", 3, 6);
+        var gun = Scene.Go("Gun", 3, 6);
         var gb = gun.AddComponent<GunBhr>();
-        gb.body = Go("Body", 3, 6, gun.transform).transform;
-        gb.baseShooter = Go("GunBase", 3, 6, gun.transform);
+        gb.body = Scene.Go("Body", 3, 6, gun.transform).transform;
+        gb.baseShooter = Scene.Go("GunBase", 3, 6, gun.transform);
         gb.prefabBullet = gunBullet;
         gb.shootInterval = 0.5f;
         gb.shootSpeed = 4;
@@ -163,19 +134,19 @@ public class HazardTests
     [Fact]
     public void FollowersAndGhostsHeadForTheJumper()
     {
-        var j = Scene();
-        var f = Go("Follower", 3, 3);
+        var j = Held();
+        var f = Scene.Go("Follower", 3, 3);
         f.transform.rotation = Quaternion.Euler(0, 0, 90);
         var fo = f.AddComponent<FollowerBhr>();
-        fo.selfRigidbody = Body(f);
+        fo.selfRigidbody = Scene.Body(f);
         fo.speed = 1;
         fo.angular = 90;
         f.SetActive(true);
         GhostBhr Ghost(float x, float y)
         {
-            var g = Go("Ghost", x, y);
+            var g = Scene.Go("Ghost", x, y);
             var gh = g.AddComponent<GhostBhr>();
-            gh.selfRigidbody = Body(g);
+            gh.selfRigidbody = Scene.Body(g);
             gh.sr = g.AddComponent<SpriteRenderer>();
             gh.moveSpeed = 1;
             gh.width = 4;
@@ -194,15 +165,15 @@ public class HazardTests
         EngineHost.BeginAsset();
         var prefab = new GameObject("BlackFollower");
         var bf = prefab.AddComponent<BlackFollowerBhr>();
-        bf.selfRigidbody = Body(prefab);
-        Box(prefab, 0.3f, 0.3f);
+        bf.selfRigidbody = Scene.Body(prefab);
+        Scene.Box(prefab, 0.3f, 0.3f, true);
         bf.speed = 2;
         bf.angular = 90;
         bf.lifeTime = 0.5f;
         EngineHost.EndAsset();
-        var b = Go("BlackFollowerBase", 2.5f, 3);
+        var b = Scene.Go("BlackFollowerBase", 2.5f, 3);
         var bb = b.AddComponent<BlackFollowerBaseBhr>();
-        var anim = Go("Sprite", 2.5f, 3, b.transform).AddComponent<Animator>();
+        var anim = Scene.Go("Sprite", 2.5f, 3, b.transform).AddComponent<Animator>();
         bb.prefabFollower = prefab;
         bb.size = new Vector2(6, 6);
         bb.emitInterval = 1;
@@ -226,14 +197,14 @@ public class HazardTests
     [Fact]
     public void FleasSquashThenLeapAtTheJumperInSight()
     {
-        var j = Scene();
+        var j = Held();
         Solid(-1.5f, 3, 0.5f, 2);
         FleaBhr Flea(float x)
         {
-            var g = Go("Flea", x, 3);
+            var g = Scene.Go("Flea", x, 3);
             var fl = g.AddComponent<FleaBhr>();
-            fl.selfRigidbody = Body(g);
-            fl.sprite = Go("Sprite", x, 3, g.transform).transform;
+            fl.selfRigidbody = Scene.Body(g);
+            fl.sprite = Scene.Go("Sprite", x, 3, g.transform).transform;
             fl.jumpInterval = 1.5f;
             fl.range = 5;
             fl.angleOffset = 10;
@@ -260,9 +231,9 @@ public class HazardTests
     [Fact]
     public void LasersBeamAtWhatTheyHitAndKillTheJumper()
     {
-        var j = Scene(0.5f, -29);
+        var j = Held(0.5f, -29);
         Solid(0, -32, 20, 1);
-        var l = Go("Laser", -4, -30);
+        var l = Scene.Go("Laser", -4, -30);
         l.transform.rotation = Quaternion.Euler(0, 0, -45);
         var lb = l.AddComponent<LaserBhr>();
         var lr = lb.lr = l.AddComponent<LineRenderer>();
@@ -282,12 +253,12 @@ public class HazardTests
         Near(0.1f, -28.9f, lr.GetPosition(2));
         Killed(j);
 
-        j = Scene(10, 3);
-        var ab = Go("LaserAB", -3, 3);
+        j = Held(10, 3);
+        var ab = Scene.Go("LaserAB", -3, 3);
         var lab = ab.AddComponent<LaserBhrAB>();
         lr = lab.lr = ab.AddComponent<LineRenderer>();
-        lab.laserA = Go("A", -3, 3, ab.transform).transform;
-        lab.laserB = Go("B", 3, 3, ab.transform).transform;
+        lab.laserA = Scene.Go("A", -3, 3, ab.transform).transform;
+        lab.laserB = Scene.Go("B", 3, 3, ab.transform).transform;
         lab.groundLayer = GameScene.GroundLayer;
         lab.layerMask = Ground | Player;
         lab.on = true;
@@ -314,13 +285,13 @@ public class HazardTests
     [Fact]
     public void SawsAndRotatorsTurnAndBlackThornsPulse()
     {
-        Scene();
-        var saw = Go("BlackSaw", 10, 0);
+        Held();
+        var saw = Scene.Go("BlackSaw", 10, 0);
         saw.AddComponent<BlackSawBhr>().angular = 90;
-        var rot = Go("Rotator", 12, 0);
+        var rot = Scene.Go("Rotator", 12, 0);
         rot.AddComponent<RotateBhr>().angular = -45;
-        var thorn = Go("BlackThorn", 14, 0);
-        var sr = thorn.AddComponent<BlackThornBhr>().sr = Go("Sprite", 14, 0, thorn.transform).transform;
+        var thorn = Scene.Go("BlackThorn", 14, 0);
+        var sr = thorn.AddComponent<BlackThornBhr>().sr = Scene.Go("Sprite", 14, 0, thorn.transform).transform;
         foreach (var g in new[] { saw, rot, thorn })
             g.SetActive(true);
         Steps(25);

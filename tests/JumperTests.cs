@@ -7,13 +7,6 @@ using Xunit;
 
 public class JumperTests
 {
-    static JumperBhr NewGame()
-    {
-        Scene.Start();
-        EngineHost.Run(1);
-        return JumperBhr.S;
-    }
-
     static Vector2 V(JumperBhr j) { return j.selfRigidbody.velocity; }
 
     // Frames until the jumper turns from falling (or resting) to rising; returns the speed it left with.
@@ -44,7 +37,7 @@ public class JumperTests
     [Fact]
     public void BouncesOffGroundWithSoundAndOffACloudOnlyWhileFalling()
     {
-        var j = NewGame();
+        var j = Scene.Play();
         var anim = j.sr.GetComponent<Animator>();
         Assert.InRange(NextBounce(j), 11, 12);
         Assert.Equal(new[] { "jump" }, AudioSource.played);
@@ -66,7 +59,7 @@ public class JumperTests
         Assert.False(sr.enabled);
         EngineHost.Run(15);
         Assert.True(sr.enabled && box.enabled);
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 
     static void Moving(JumperBhr j, float dir)
@@ -82,7 +75,7 @@ public class JumperTests
     [Fact]
     public void SteersByTouchPadKeysMouseAndTiltWithinMaxForceAndWraps()
     {
-        var j = NewGame();
+        var j = Scene.Play();
         Touch(900);
         while (V(j).x == 0)
             EngineHost.Frame();
@@ -123,7 +116,7 @@ public class JumperTests
     [Fact]
     public void CameraEasesUpToTheHighestPointAndDropsAtOnce()
     {
-        var j = NewGame();
+        var j = Scene.Play();
         var cam = StageCamera.S;
         Assert.Equal(10.8f * 1920 / 1080 / 2, cam.cameraComponent.orthographicSize, 3);
         float y = cam.transform.position.y, top = j.transform.position.y;
@@ -148,7 +141,7 @@ public class JumperTests
     [Fact]
     public void AnimationEventMovesCrownAndSunGlasses()
     {
-        var s = NewGame().sr.transform;
+        var s = Scene.Play().sr.transform;
         s.gameObject.SendMessage("ChangePlayerCrownPos", 0.6f);
         Assert.Equal(0.6f, s.Find("Crown").localPosition.y);
         Assert.Equal(0.1f, s.Find("SunGlasses").localPosition.y);

@@ -1,5 +1,4 @@
 // Issue 7: a new game starts at jumpInitPoint in stage -1 with stages -1, 0 and 1 loaded and the new PlayerData on the HUD.
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,13 +7,11 @@ public class NewGameTests
     [Fact]
     public void NewGameStartsAtJumpInitPoint()
     {
-        Scene.Start();
-        EngineHost.Run(1);
+        Scene.Play();
         var init = StageDirector.S.jumpInitPoint.position;
         Assert.Equal(init, JumperBhr.S.transform.position);
         Assert.Equal(init.y, StageCamera.S.transform.position.y);
-        var loaded = Enumerable.Range(-1, 6).Where(i => GameObject.Find($"Stage{i:000}m") != null);
-        Assert.Equal(new[] { -1, 0, 1 }, loaded);
+        Assert.Equal(new[] { -1, 0, 1 }, Scene.Loaded());
         Assert.Equal(JumperState.Jump, JumperBhr.S.jumperState);
         EngineHost.Run(40);
         var data = PlayerDataManager.S.playerData;
@@ -23,6 +20,6 @@ public class NewGameTests
         Assert.Equal(data.starCount.ToString(), StageUI.S.star.text);
         Assert.Equal(data.beanCount.ToString(), StageUI.S.bean.text);
         Assert.Equal(new[] { "5", "2", "0" }, new[] { StageUI.S.hp.text, StageUI.S.star.text, StageUI.S.bean.text });
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 }

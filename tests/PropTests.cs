@@ -1,8 +1,6 @@
 // Tests of the props job: bombs, jellies, clay, moving platforms and other props built into the host's scene as a stage prefab holds them.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -11,40 +9,18 @@ using Xunit;
 
 public class PropTests
 {
-    static JumperBhr Start()
-    {
-        GameScene.Start(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs"));
-        EngineHost.Frame();
-        return JumperBhr.S;
-    }
-
     // As a prefab holds a prop: script and collider on the root, the art (SpriteRenderer, Animator) on the child "Sprite".
     static T Prop<T>(float x, float y, float w, float h, bool trigger, Action<T, SpriteRenderer> set, string sprite = "prop") where T : MonoBehaviour
     {
-        var g = new GameObject(typeof(T).Name);
-        g.SetActive(false);
-        g.transform.position = new Vector3(x, y, 0);
-        var c = g.AddComponent<BoxCollider2D>();
-        c.size = new Vector2(w, h);
-        c.isTrigger = trigger;
-        var s = new GameObject("Sprite");
-        s.transform.SetParent(g.transform, false);
-        var sr = s.AddComponent<SpriteRenderer>();
+        var g = Scene.Go(typeof(T).Name, x, y);
+        Scene.Box(g, w, h, trigger);
+        var sr = Scene.Go("Sprite", x, y, g.transform).AddComponent<SpriteRenderer>();
         sr.sprite = new Sprite(sprite);
-        s.AddComponent<Animator>();
+        sr.gameObject.AddComponent<Animator>();
         var t = g.AddComponent<T>();
         set(t, sr);
         g.SetActive(true);
         return t;
-    }
-
-    static Rigidbody2D Body(GameObject g, string tag, float gravity, bool kinematic = false)
-    {
-        g.tag = tag;
-        var rb = g.AddComponent<Rigidbody2D>();
-        rb.gravityScale = gravity;
-        rb.isKinematic = kinematic;
-        return rb;
     }
 
     static void Place(JumperBhr j, float x, float y)
@@ -53,21 +29,10 @@ public class PropTests
         j.selfRigidbody.velocity = Vector2.zero;
     }
 
-    static int Until(Func<bool> done, int max = 300)
-    {
-        int n = 0;
-        for (; !done() && n < max; n++)
-            EngineHost.Frame();
-        Assert.True(done());
-        return n;
-    }
-
-    static void NoExceptions() { Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]")); }
-
     [Fact]
     public void BombsAndJelliesThrowWhatTouchesThemAndBombsGrowBack()
     {
-        var j = Start();
+        var j = Scene.Play();
         EngineHost.BeginAsset();
         var smoke = new GameObject("Smoke");
         EngineHost.EndAsset();
@@ -78,23 +43,23 @@ public class PropTests
         }, "RedSlime1");
         bomb.FadeOut();
         Assert.False(bomb.sr.enabled || bomb.selfCollider.enabled);
-        Assert.InRange(Until(() => bomb.sr.enabled), 59, 61);
+        Assert.InRange(Scene.Until(() => bomb.sr.enabled, 300), 59, 61);
         Assert.True(bomb.selfCollider.enabled && bomb.animator.GetBool("float"));
         Assert.Null(GameObject.Find("Smoke(Clone)"));
-        Until(() => !bomb.sr.enabled);
+        Scene.Until(() => !bomb.sr.enabled, 300);
         Assert.Equal(8, j.selfRigidbody.velocity.magnitude, 3);
         Assert.Equal(0, j.selfRigidbody.velocity.x);
         Assert.InRange(j.noControlTimer, 0.45f, 0.5f);
         Assert.Equal(new Vector3(1, 2, 0), GameObject.Find("Smoke(Clone)").transform.position);
-        Assert.InRange(Until(() => bomb.sr.enabled), 58, 61);
+        Assert.InRange(Scene.Until(() => bomb.sr.enabled, 300), 58, 61);
         Assert.Equal(Vector3.zero, bomb.sr.transform.localScale);
-        Assert.InRange(Until(() => bomb.selfCollider.enabled), 59, 62);
+        Assert.InRange(Scene.Until(() => bomb.selfCollider.enabled, 300), 59, 62);
         Assert.Equal(Vector3.one, bomb.sr.transform.localScale);
-        Until(() => !bomb.sr.enabled, 90);
+        Scene.Until(() => !bomb.sr.enabled, 90);
         // Away from the jumper: a Teacher in a trigger bomb, another falling on a jelly.
-        var teacher = Body(new GameObject("T1"), "Teacher", 0);
+        var teacher = Scene.Body(new GameObject("T1") { tag = "Teacher" });
         teacher.position = new Vector2(-3.9f, 4);
-        teacher.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        Scene.Box(teacher.gameObject, 0.5f, 0.5f);
         var trig = Prop<BombBhr>(-4.5f, 4, 1, 1, true, (b, sr) =>
         {
             b.expSpeed = 6; b.playerNoControlTime = 0.3f; b.prefabBombSmoke = smoke; b.respawnDuration = 2;
@@ -104,26 +69,26 @@ public class PropTests
         {
             b.bounceSpeed = 9; b.playerNoControlTime = 0.7f; b.sr = sr; b.animator = sr.GetComponent<Animator>();
         }, "Slime");
-        var falling = Body(new GameObject("T2"), "Teacher", 1);
+        var falling = Scene.Body(new GameObject("T2") { tag = "Teacher" }, 1);
         falling.position = new Vector2(-4.5f, 8);
-        falling.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        Scene.Box(falling.gameObject, 0.5f, 0.5f);
         EngineHost.Frame();
         Assert.Equal(new Vector2(6, 0), teacher.velocity);
         Assert.False(trig.sr.enabled || trig.animator.GetBool("float"));
         Assert.True(jelly.animator.GetBool("float"));
-        Until(() => jelly.punch != null, 60);
+        Scene.Until(() => jelly.punch != null, 60);
         Assert.Equal(9, falling.velocity.y, 3);
         Assert.InRange(j.noControlTimer, 0.65f, 0.7f);
         Assert.NotEqual(Vector3.one, jelly.sr.transform.localScale);
         EngineHost.Run(31);
         Assert.Equal(Vector3.one, jelly.sr.transform.localScale);
-        NoExceptions();
+        Scene.NoExceptions();
     }
 
     [Fact]
     public void ClayHoldsTheConfusedJumperUntilATouchOrAPullFreesIt()
     {
-        var j = Start();
+        var j = Scene.Play();
         var anim = j.sr.GetComponent<Animator>();
         j.PlayerBeConfused(true);
         AudioSource.played.Clear();
@@ -134,9 +99,9 @@ public class PropTests
         EngineHost.Run(120);
         Assert.False(anim.GetBool("confuse"));
         Assert.Contains("jump", AudioSource.played);
-        var clay = Prop<ClayBhr>(-4.5f, 3, 1, 0.4f, false, (c, sr) => c.selfRigidbody = Body(c.gameObject, "Untagged", 0, true));
+        var clay = Prop<ClayBhr>(-4.5f, 3, 1, 0.4f, false, (c, sr) => c.selfRigidbody = Scene.Body(c.gameObject, 0, true));
         Place(j, -4.5f, 3.8f);
-        Until(() => j.clayJoint.enabled, 30);
+        Scene.Until(() => j.clayJoint.enabled, 30);
         Assert.Same(clay.selfRigidbody, j.clayJoint.connectedBody);
         Assert.True(anim.GetBool("confuse"));
         EngineHost.Run(60);
@@ -149,21 +114,21 @@ public class PropTests
         Assert.Equal(new[] { "jump" }, AudioSource.played);
         TouchPad.S.OnPointerUp(new PointerEventData());
         Input.touches.Clear();
-        Until(() => j.clayJoint.enabled, 120);
+        Scene.Until(() => j.clayJoint.enabled, 120);
         EngineHost.Run(30);
         Assert.True(j.clayJoint.enabled);
         Input.SetAxis("Horizontal", 1);
-        Assert.InRange(Until(() => !j.clayJoint.enabled, 10), 1, 4);
+        Assert.InRange(Scene.Until(() => !j.clayJoint.enabled, 10), 1, 4);
         Assert.InRange(j.selfRigidbody.velocity.y, 11, 12);
         Assert.False(anim.GetBool("confuse"));
-        NoExceptions();
+        Scene.NoExceptions();
     }
 
     [Fact]
     public void PlatformOnItsPathCarriesTheJumperRestingOnIt()
     {
-        var j = Start();
-        var plat = Prop<MovePlatformBhr>(-4.5f, 3, 2, 0.4f, false, (m, sr) => { m.tList = new List<Transform>(); Body(m.gameObject, "Untagged", 0, true); });
+        var j = Scene.Play();
+        var plat = Prop<MovePlatformBhr>(-4.5f, 3, 2, 0.4f, false, (m, sr) => { m.tList = new List<Transform>(); Scene.Body(m.gameObject, 0, true); });
         Place(j, -4.5f, 3.6f);
         EngineHost.Run(10);
         Assert.Contains(j.transform, plat.tList);
@@ -178,47 +143,47 @@ public class PropTests
         Assert.Equal(-3.5f, j.transform.position.x, 1);
         Assert.Equal(4.6f, j.transform.position.y, 1);
         Input.SetAxis("Horizontal", -1);
-        Until(() => plat.tList.Count == 0, 60);
-        NoExceptions();
+        Scene.Until(() => plat.tList.Count == 0, 60);
+        Scene.NoExceptions();
     }
 
     [Fact]
     public void PropsPunchTurnHoldTheirAngleAndSendTheJumperThroughGates()
     {
-        var j = Start();
+        var j = Scene.Play();
         var mush = Prop<MushroomBhr>(1, 1.3f, 1.2f, 0.4f, false, (m, sr) => { m.sr = sr; m.punchFactor = 0.3f; m.gameObject.layer = GameScene.GroundLayer; });
         var scale = mush.sr.transform;
-        Until(() => scale.localScale != Vector3.one, 30);
+        Scene.Until(() => scale.localScale != Vector3.one, 30);
         Assert.InRange(scale.localScale.x, 0.7f, 1.3f);
         EngineHost.Run(16);
         Assert.Equal(Vector3.one, scale.localScale);
-        Until(() => scale.localScale != Vector3.one, 30);
+        Scene.Until(() => scale.localScale != Vector3.one, 30);
         UnityEngine.Object.Destroy(mush.gameObject);
         var turn = Prop<RotatePunch>(1, 2, 1, 1, true, (r, sr) => { r.angle = 20; r.duration = 2; });
         var held = new GameObject("Held");
         held.transform.SetParent(turn.transform, false);
         held.AddComponent<FixRotateAngle>().angle = 30;
-        Until(() => turn.__flag, 60);
+        Scene.Until(() => turn.__flag, 60);
         EngineHost.Run(10);
         Assert.NotEqual(0, turn.transform.eulerAngles.z);
         Assert.Equal(30, held.transform.eulerAngles.z, 3);
-        Assert.InRange(Until(() => !turn.__flag), 110, 121);
+        Assert.InRange(Scene.Until(() => !turn.__flag, 300), 110, 121);
         Assert.Equal(0, turn.transform.eulerAngles.z, 3);
-        Until(() => turn.__flag, 90);
+        Scene.Until(() => turn.__flag, 90);
         var to = new GameObject("To").transform;
         to.position = new Vector3(-2.2f, 2.6f, 0);
         AudioSource.played.Clear();
         Prop<TransportGateBhr>(1, 0.5f, 1, 1, true, (g, sr) => { g.to = to; g.gateSounds = new AudioClip("gate"); });
-        Until(() => j.transform.position.x < 0, 90);
+        Scene.Until(() => j.transform.position.x < 0, 90);
         Assert.Equal(-2.2f, j.transform.position.x, 1);
         Assert.Contains("gate", AudioSource.played);
-        NoExceptions();
+        Scene.NoExceptions();
     }
 
     [Fact]
     public void MeltFadesAndOpensAndLightsChangeColourWhenTheJumperEnters()
     {
-        var j = Start();
+        var j = Scene.Play();
         RenderSettings.ambientLight = Color.black;
         var melt = Prop<MeltColorAlpha>(1, 1.5f, 2, 6, true, (m, sr) =>
         {
@@ -241,6 +206,6 @@ public class PropTests
         EngineHost.Run(60);
         Assert.Equal(Color.blue, Camera.main.backgroundColor);
         Assert.Equal(Color.yellow, RenderSettings.ambientLight);
-        NoExceptions();
+        Scene.NoExceptions();
     }
 }

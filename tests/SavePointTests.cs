@@ -6,8 +6,6 @@ using Xunit;
 
 public class SavePointTests
 {
-    static int[] Loaded() { return Enumerable.Range(-1, 6).Where(i => GameObject.Find($"Stage{i:000}m") != null).ToArray(); }
-
     public static Transform SavePoint(int stage) { return GameObject.Find($"Stage{stage:000}m").transform.Find("SavePoint"); }
 
     // The player steers up the staircase: toward the next step above the last one landed on, back over it when falling short.
@@ -18,7 +16,7 @@ public class SavePointTests
         var home = new Vector2(0, -0.5f);
         for (int f = 0; f < 3000 && PlayerDataManager.S.playerData.currentStageIndex < 0; f += 2)
         {
-            var steps = Loaded().SelectMany(i => GameObject.Find($"Stage{i:000}m").GetComponentsInChildren<BoxCollider2D>())
+            var steps = Scene.Loaded().SelectMany(i => GameObject.Find($"Stage{i:000}m").GetComponentsInChildren<BoxCollider2D>())
                 .Where(c => c.gameObject.layer == GameScene.GroundLayer)
                 .Select(c => new Vector2(c.transform.position.x, c.transform.position.y + c.size.y / 2)).ToList();
             var p = JumperBhr.S.transform.position;
@@ -53,7 +51,7 @@ public class SavePointTests
         Assert.False(WelcomeSceneCtr.S.guidePanel.activeSelf);
         Assert.Contains("\"levelStr\":\"Level 1\"", PlayerPrefs.GetString("PlayerDataJson"));
         EngineHost.Run(130);
-        Assert.Equal(new[] { 0, 1, 2 }, Loaded());
+        Assert.Equal(new[] { 0, 1, 2 }, Scene.Loaded());
         var below = SavePoint(1).position;
         Assert.Equal(new Vector3(0, below.y, 0), GameObject.Find("Stage002m").transform.position);
         var sp = SavePoint(0).GetComponent<SavePointBhr>();
@@ -61,7 +59,7 @@ public class SavePointTests
         Assert.Equal("bg0", VisibleBG());
         data.playCount = 2; // as two deaths since the last save leave it
         Arrive(1);
-        Assert.Equal(new[] { 1, 2, 3 }, Loaded());
+        Assert.Equal(new[] { 1, 2, 3 }, Scene.Loaded());
         Assert.Equal((1, 1, 0, "Level 2"), (data.currentStageIndex, data.saveIndex, data.playCount, data.levelStr));
         Assert.Equal("bg1", VisibleBG());
         Assert.Equal(new[] { "flag", "flag" }, AudioSource.played.Where(c => c == "flag"));
@@ -70,7 +68,7 @@ public class SavePointTests
         EngineHost.Run(200);
         Assert.Equal(2, data.playCount);
         Assert.Equal(2, AudioSource.played.Count(c => c == "flag"));
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 
     [Fact]
@@ -80,7 +78,7 @@ public class SavePointTests
         Arrive(1);
         Scene.Start(prefs);
         EngineHost.Run(1);
-        Assert.Equal(new[] { 1, 2 }, Loaded());
+        Assert.Equal(new[] { 1, 2 }, Scene.Loaded());
         Assert.Equal(SavePoint(1).position, JumperBhr.S.transform.position);
         Assert.Equal(SavePoint(1).position.y, StageCamera.S.transform.position.y);
         var passed = SavePoint(1).GetComponent<SavePointBhr>();
@@ -92,7 +90,7 @@ public class SavePointTests
         EngineHost.Run(60);
         Assert.Equal(new[] { "5", "2", PlayerDataManager.S.playerData.beanCount.ToString() }, new[] { StageUI.S.hp.text, StageUI.S.star.text, StageUI.S.bean.text });
         Assert.Equal(1, PlayerDataManager.S.playerData.currentStageIndex);
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 
     [Fact]
@@ -129,6 +127,6 @@ public class SavePointTests
         Assert.False(StageDirector.S.testStageBackup.activeSelf);
         Assert.NotSame(backup, StageDirector.S.testStageBackup);
         Assert.Equal(1f, Time.timeScale);
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 }

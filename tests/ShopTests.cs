@@ -1,14 +1,11 @@
 // Tests of the beans, shop and HUD job: beans picked up in the host's scene, the shop with beans, the HUD and its panels.
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ShopTests
 {
-    internal static string NewPrefs() { return Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs"); }
     internal static PlayerData Saved() { return JsonUtility.FromJson<PlayerData>(PlayerPrefs.GetString("PlayerDataJson")); }
     internal static ShopItemCtr Item(string name) { return GameScene.Find(name).GetComponent<ShopItemCtr>(); }
     static Transform Bean(string name) { return GameObject.Find("Stage000m").transform.Find(name); }
@@ -16,8 +13,7 @@ public class ShopTests
     [Fact]
     public void BeansCountFlyToTheHudAndBigOnesStayTaken()
     {
-        string prefs = NewPrefs();
-        GameScene.Start(prefs);
+        var prefs = Scene.Start();
         EngineHost.Run(30);
         var ui = StageUI.S;
         var layer = GameScene.Find("EffectLayer").transform;
@@ -43,17 +39,16 @@ public class ShopTests
         Assert.All(copies.Values, p => Assert.True((p - target).magnitude < 0.05f));
         Assert.Equal(6, Saved().beanCount);
         Assert.Equal(new[] { "gold000" }, Saved().beanIDs);
-        GameScene.Start(prefs);
+        Scene.Start(prefs);
         EngineHost.Run(2);
         Assert.True(Bean("Bean1").gameObject.activeSelf);
         Assert.False(Bean("GoldBean").gameObject.activeSelf);
-        File.Delete(prefs);
     }
 
     [Fact]
     public void ShopSellsHpAndStarsForBeansAndSwitchesPages()
     {
-        GameScene.Start(NewPrefs());
+        Scene.Start();
         EngineHost.Run(40);
         var ui = StageUI.S;
         var d = PlayerDataManager.S.playerData;
@@ -90,7 +85,7 @@ public class ShopTests
     [Fact]
     public void HudShowsCountsAndItsPanelsStopTime()
     {
-        GameScene.Start(NewPrefs());
+        Scene.Start();
         PlayerDataManager.S.playerData.levelStr = "Level 3";
         Screen.safeArea = new Rect(0, 0, 1080, 1800);
         EngineHost.Run(40);
@@ -120,6 +115,6 @@ public class ShopTests
         ui.OnPurchaseStarComplete(2);
         Assert.Equal((3, "3", false, 1f), (Saved().starCount, ui.star.text, ui.noStarPanel.activeSelf, Time.timeScale));
         Assert.True(JumperBhr.S.invincibleTimer > 4.9f);
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 }

@@ -1,5 +1,4 @@
 // Issue 15: winning the game at the last stage's GamePass, and what a passed game shows (sunglasses, gun, background, mask back to the menu).
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +52,6 @@ public class VictoryTests
         Assert.True(WelcomeSceneCtr.S.menuPanel.activeSelf);
         EngineHost.Run(45);
         Assert.Equal(0f, mask.image.color.a);
-        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("[exception]"));
+        Scene.NoExceptions();
     }
 }

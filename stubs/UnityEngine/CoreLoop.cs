@@ -240,7 +240,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get { return (float)EngineHost.realtime; } }
         public static float realtimeSinceStartup { get { return (float)EngineHost.realtime; } }
         public static int frameCount { get; internal set; }
     }
@@ -345,7 +344,6 @@ namespace UnityEngine
     }
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get { return true; } }
     }
     public class ResourceRequest : AsyncOperation
     {
@@ -374,7 +372,6 @@ namespace UnityEngine
                 logs.RemoveRange(0, 1000);
         }
         public static void Log(object message) { Write("[log] ", message); }
-        public static void LogWarning(object message) { Write("[warning] ", message); }
         public static void LogError(object message) { Write("[error] ", message); }
         public static void LogException(Exception exception)
         {

@@ -45,7 +45,6 @@ namespace UnityEngine
         internal bool isAsset, dontDestroy, active = true;
         public string tag = "Untagged";
         public int layer;
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             m_name = name;

@@ -11,18 +11,7 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
         public static void SetLayerName(int layer, string name) => names[layer] = name;
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) mask |= 1 << l;
-            }
-            return mask;
-        }
     }
     public struct ContactPoint2D
     {
@@ -103,14 +92,6 @@ namespace UnityEngine
                     if (rb != null) return rb;
                 }
                 return null;
-            }
-        }
-        public Bounds bounds
-        {
-            get
-            {
-                var b = Aabb();
-                return new Bounds(new Vector3((b.x0 + b.x1) / 2f, (b.y0 + b.y1) / 2f, transform.position.z), new Vector3(b.x1 - b.x0, b.y1 - b.y0, 0f));
             }
         }
         internal virtual Box Aabb()

@@ -36,7 +36,6 @@ namespace UnityEngine
         {
             return Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         static void Set(string key, object value)
