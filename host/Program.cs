@@ -146,7 +146,7 @@ static class Program
             Console.WriteLine("jumper none");
         if (StageCamera.S != null)
             Console.WriteLine($"camera y={F(StageCamera.S.transform.position.y)} size={F(StageCamera.S.cameraComponent.orthographicSize)} timeScale={F(Time.timeScale)}");
-        var stages = Enumerable.Range(-1, 20).Where(i => GameObject.Find($"Stage{i:000}m") != null);
+        var stages = Enumerable.Range(-1, GameScene.StageCount + 1).Where(i => GameObject.Find($"Stage{i:000}m") != null);
         Console.WriteLine("stages " + string.Join(" ", stages));
         var ui = StageUI.S;
         if (ui != null)

@@ -42,7 +42,7 @@ namespace DG.Tweening.Plugins
         internal override void Setup(TweenerCore<Vector3, Path, PathOptions> t)
         {
             t.toStart = v => t.endValue.From(v);
-            t.length = (a, b) => a.Length();
+            t.length = (a, b) => a.length;
             t.eval = (a, b, p) => a.At(p);
         }
     }
@@ -53,9 +53,11 @@ namespace DG.Tweening.Plugins.Core.PathCore
     public class Path
     {
         readonly Vector3[] wps;
+        internal readonly float length;
         public Path(PathType type, Vector3[] waypoints, int subdivisionsXSegment, Color? gizmoColor = null)
         {
             wps = waypoints;
+            for (int i = 1; i < wps.Length; i++) length += (wps[i] - wps[i - 1]).magnitude;
         }
         internal Path From(Vector3 start)
         {
@@ -64,16 +66,10 @@ namespace DG.Tweening.Plugins.Core.PathCore
             wps.CopyTo(all, 1);
             return new Path(PathType.Linear, all, 1);
         }
-        internal float Length()
-        {
-            float len = 0;
-            for (int i = 1; i < wps.Length; i++) len += (wps[i] - wps[i - 1]).magnitude;
-            return len;
-        }
         internal Vector3 At(float p)
         {
             if (p >= 1) return wps[wps.Length - 1];
-            float d = Length() * (p < 0 ? 0 : p);
+            float d = length * (p < 0 ? 0 : p);
             for (int i = 1; i < wps.Length; i++)
             {
                 float seg = (wps[i] - wps[i - 1]).magnitude;

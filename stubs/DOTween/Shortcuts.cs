@@ -29,10 +29,6 @@ namespace DG.Tweening
         {
             return relative ? b - a : new Vector3(Wrap(b.x - a.x), Wrap(b.y - a.y), Wrap(b.z - a.z));
         }
-        static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
         internal static TweenerCore<Vector3, Vector3, VectorOptions> Vector(object target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 end, float duration, int axis = -1, bool snap = false)
         {
             var t = new TweenerCore<Vector3, Vector3, VectorOptions>(getter, setter, end, duration) { target = target };
@@ -128,8 +124,8 @@ namespace DG.Tweening
         internal static Tweener Spiral(Transform tr, float duration, Vector3 axis, SpiralMode mode, float speed, float frequency, float depth, bool snap)
         {
             Vector3 n = axis.normalized;
-            Vector3 u = Cross(n, Math.Abs(n.x) < 0.9f ? new Vector3(1, 0, 0) : new Vector3(0, 1, 0)).normalized;
-            Vector3 w = Cross(n, u);
+            Vector3 u = Vector3.Cross(n, Math.Abs(n.x) < 0.9f ? new Vector3(1, 0, 0) : new Vector3(0, 1, 0)).normalized;
+            Vector3 w = Vector3.Cross(n, u);
             var t = new TweenerCore<Vector3, Vector3, VectorOptions>(() => tr.localPosition, v => tr.localPosition = v, Vector3.zero, duration) { target = tr };
             t.toStart = v => v;
             t.eval = (a, b, p) =>

@@ -26,7 +26,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal AnimationCurve curve;
-        internal bool relative, speedBased, independent, hasLink, started, active = true;
+        internal bool relative, speedBased, independent, started, active = true;
         internal UpdateType updateType;
         internal GameObject link;
         internal object target;
@@ -40,7 +40,7 @@ namespace DG.Tweening
         internal abstract void Apply(float p);
         internal void Advance(float dt)
         {
-            if ((hasLink && link == null) || (target is UnityEngine.Object o && o == null))
+            if (((object)link != null && link == null) || (target is UnityEngine.Object o && o == null))
             {
                 active = false;
                 return;
@@ -199,7 +199,6 @@ namespace DG.Tweening
         public static T SetLink<T>(this T t, GameObject gameObject, LinkBehaviour behaviour = LinkBehaviour.KillOnDestroy) where T : Tween
         {
             t.link = gameObject;
-            t.hasLink = true;
             return t;
         }
         public static T SetTarget<T>(this T t, object target) where T : Tween

@@ -186,9 +186,7 @@ namespace UnityEngine
                 r = n;
                 return true;
             }
-            if (!game && t.IsGenericType && v is IEnumerable && t.GetConstructor(new[] { typeof(IEnumerable<>).MakeGenericType(t.GetGenericArguments()[0]) }) != null)
-                r = Activator.CreateInstance(t, v);
-            else if (game ? Serializable(t) && depth <= 7 : t.Assembly == stubs && !t.IsAbstract)
+            if (game ? Serializable(t) && depth <= 7 : t.Assembly == stubs && !t.IsAbstract)
                 r = Deep(v, game, map, depth);
             return true;
         }

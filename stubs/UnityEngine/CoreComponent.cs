@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Component, Behaviour, MonoBehaviour, Transform and RectTransform: the hierarchy and local/world space.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 namespace UnityEngine
@@ -84,12 +83,7 @@ namespace UnityEngine
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public void Rotate(Vector3 eulers)
-        {
-            var q = lr * Quaternion.Euler(eulers);
-            float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            lr = n > 0 ? new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n) : Quaternion.identity;
-        }
+        public void Rotate(Vector3 eulers) { lr = Quaternion.Normalize(lr * Quaternion.Euler(eulers)); }
         public Vector3 TransformPoint(Vector3 p)
         {
             var v = lp + lr * Vector3.Scale(ls, p);

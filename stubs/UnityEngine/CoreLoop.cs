@@ -74,8 +74,6 @@ namespace UnityEngine
         public static void Reset()
         {
             Debug.logs.Clear();
-            doomed.Clear();
-            timed.Clear();
             foreach (var g in objects.ToArray())
                 if (!g.destroyed && (object)g.tr.m_parent == null)
                     DestroyNow(g);

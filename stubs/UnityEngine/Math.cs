@@ -146,7 +146,7 @@ public struct Quaternion
         float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1);
         return d > 0.999999f ? 0 : MathF.Acos(d) * 2 * Mathf.Rad2Deg;
     }
-    static Quaternion Normalize(Quaternion q)
+    internal static Quaternion Normalize(Quaternion q)
     {
         float m = MathF.Sqrt(Dot(q, q));
         return m < 1e-6f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);

@@ -16,8 +16,7 @@ namespace UnityEngine
         {
             public bool trigger;
             public Collider2D a, b;
-            public GameObject aGo, bGo, aRbGo, bRbGo;
-            public Transform aTr, bTr;
+            public GameObject aRbGo, bRbGo;
             public ContactPoint2D contact;
         }
         static Dictionary<(Collider2D, Collider2D), Pair> touching = new Dictionary<(Collider2D, Collider2D), Pair>();
@@ -155,9 +154,7 @@ namespace UnityEngine
                     bool onX = ox < oy;
                     float s = onX ? Math.Sign((a.box.x0 + a.box.x1) - (b.box.x0 + b.box.x1)) : Math.Sign((a.box.y0 + a.box.y1) - (b.box.y0 + b.box.y1));
                     if (s == 0f) s = 1f;
-                    var p = new Pair { trigger = trigger, a = a.c, b = b.c, aGo = a.c.gameObject, bGo = b.c.gameObject, aTr = a.c.transform, bTr = b.c.transform };
-                    p.aRbGo = a.rb.gameObject;
-                    p.bRbGo = b.rb != null ? b.rb.gameObject : null;
+                    var p = new Pair { trigger = trigger, a = a.c, b = b.c, aRbGo = a.rb.gameObject, bRbGo = b.rb != null ? b.rb.gameObject : null };
                     p.contact.normal = onX ? new Vector2(s, 0f) : new Vector2(0f, s);
                     p.contact.point = new Vector2((Math.Max(a.box.x0, b.box.x0) + Math.Min(a.box.x1, b.box.x1)) / 2f, (Math.Max(a.box.y0, b.box.y0) + Math.Min(a.box.y1, b.box.y1)) / 2f);
                     now[(a.c, b.c)] = p;
@@ -174,13 +171,13 @@ namespace UnityEngine
         {
             if (p.trigger)
             {
-                To(p.aGo, p.aRbGo, "OnTrigger" + phase + "2D", p.b);
-                To(p.bGo, p.bRbGo, "OnTrigger" + phase + "2D", p.a);
+                To(p.a.gameObject, p.aRbGo, "OnTrigger" + phase + "2D", p.b);
+                To(p.b.gameObject, p.bRbGo, "OnTrigger" + phase + "2D", p.a);
                 return;
             }
             var back = new ContactPoint2D { point = p.contact.point, normal = -p.contact.normal };
-            To(p.aGo, p.aRbGo, "OnCollision" + phase + "2D", new Collision2D(p.b, p.bGo, p.bTr, p.contact));
-            To(p.bGo, p.bRbGo, "OnCollision" + phase + "2D", new Collision2D(p.a, p.aGo, p.aTr, back));
+            To(p.a.gameObject, p.aRbGo, "OnCollision" + phase + "2D", new Collision2D(p.b, p.contact));
+            To(p.b.gameObject, p.bRbGo, "OnCollision" + phase + "2D", new Collision2D(p.a, back));
         }
         static void To(GameObject go, GameObject rbGo, string message, object arg)
         {

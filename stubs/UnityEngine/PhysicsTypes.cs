@@ -28,16 +28,14 @@ namespace UnityEngine
     public class Collision2D
     {
         readonly ContactPoint2D[] contacts;
-        internal Collision2D(Collider2D other, GameObject go, Transform tr, ContactPoint2D contact)
+        internal Collision2D(Collider2D other, ContactPoint2D contact)
         {
             collider = other;
-            gameObject = go;
-            transform = tr;
             contacts = new[] { contact };
         }
         public Collider2D collider { get; }
-        public GameObject gameObject { get; }
-        public Transform transform { get; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
         public ContactPoint2D GetContact(int index) => contacts[index];
         public int GetContacts(ContactPoint2D[] results)
         {

@@ -13,6 +13,7 @@ namespace UnityEngine
         public static string path;
         static Dictionary<string, object> data;
         static string loadedPath;
+        static readonly JsonSerializerOptions fileOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, WriteIndented = true };
         static Dictionary<string, object> Data
         {
             get
@@ -54,7 +55,7 @@ namespace UnityEngine
         {
             if (path == null)
                 return;
-            File.WriteAllText(path + ".tmp", JsonSerializer.Serialize(Data, new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, WriteIndented = true }));
+            File.WriteAllText(path + ".tmp", JsonSerializer.Serialize(Data, fileOptions));
             File.Move(path + ".tmp", path, true);
         }
     }

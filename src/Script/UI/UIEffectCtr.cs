@@ -8,7 +8,7 @@ public static class UIEffectCtr
         int left = count;
         for (int i = 0; i < count; i++)
         {
-            Transform t = Object.Instantiate(prefab.gameObject, vec3, Quaternion.identity, parents).transform;
+            Transform t = Object.Instantiate(prefab, vec3, Quaternion.identity, parents);
             float angle = Random.Range(0f, 360f) * Mathf.Deg2Rad;
             Vector3 point = vec3 + new Vector3(Mathf.Cos(angle), Mathf.Sin(angle)) * Random.Range(0f, radius);
             t.DOMove(point, time1).SetDelay(waitTime1).SetEase(curve1).OnComplete(() =>
