@@ -73,6 +73,8 @@ public class AudioTests
         am.MusicMute = true;
         am.SoundMute = true;
         Assert.All(am.gameObject.GetComponents<AudioSource>(), s => Assert.True(s.mute));
+        am.PlaySound(new AudioClip("jump"));
+        Assert.Equal("jump(muted)", AudioSource.played.Last());
         am = Start(prefs);
         Assert.All(am.gameObject.GetComponents<AudioSource>(), s => Assert.True(s.mute));
         am.MusicMute = false;

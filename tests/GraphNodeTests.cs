@@ -105,7 +105,7 @@ public class GraphNodeTests
         var music = Node<PlayMusicNode>();
         Set(music, "AudioClip", new AudioClip("bgm"));
         Call(music);
-        Assert.Contains("bgm", AudioSource.played);
+        Assert.Contains("bgm(muted)", AudioSource.played);
     }
 
     [Fact]

@@ -87,6 +87,7 @@ public class SavePointTests
         Assert.NotEqual(next.flagEndPoint.position, next.flag.position);
         Assert.Equal("Level 2", StageUI.S.levelName.text);
         Assert.Equal("bg1", VisibleBG());
+        Assert.False(WelcomeSceneCtr.S.guidePanel.activeSelf);
         EngineHost.Run(60);
         Assert.Equal(new[] { "5", "2", PlayerDataManager.S.playerData.beanCount.ToString() }, new[] { StageUI.S.hp.text, StageUI.S.star.text, StageUI.S.bean.text });
         Assert.Equal(1, PlayerDataManager.S.playerData.currentStageIndex);

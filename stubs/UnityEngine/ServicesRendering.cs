@@ -44,12 +44,12 @@ namespace UnityEngine
         {
             playing = clip != null;
             if (playing)
-                played.Add(clip.name);
+                played.Add(mute ? clip.name + "(muted)" : clip.name);
         }
         public void PlayOneShot(AudioClip clip)
         {
             if (clip != null)
-                played.Add(clip.name);
+                played.Add(mute ? clip.name + "(muted)" : clip.name);
         }
         public void Stop() { playing = false; }
     }

@@ -9,6 +9,11 @@ public class WelcomeSceneCtr : MonoBehaviour
         S = this;
     }
 
+    private void Start()
+    {
+        SetGuideUI(PlayerDataManager.S.playerData.currentStageIndex == -1);
+    }
+
     public void SetGuideUI(bool show)
     {
         guidePanel.SetActive(show);
