@@ -44,13 +44,14 @@ namespace UnityEngine
         {
             playing = clip != null;
             if (playing)
-                played.Add(mute ? clip.name + "(muted)" : clip.name);
+                Record(clip);
         }
         public void PlayOneShot(AudioClip clip)
         {
             if (clip != null)
-                played.Add(mute ? clip.name + "(muted)" : clip.name);
+                Record(clip);
         }
+        void Record(AudioClip clip) { played.Add(mute ? clip.name + "(muted)" : clip.name); }
         public void Stop() { playing = false; }
     }
     public class Animator : Behaviour
