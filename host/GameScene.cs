@@ -358,7 +358,7 @@ public static class GameScene
         dm.prefabDialogBox72 = boxes[10];
         Root("InputHelper").AddComponent<InputHelper>();
         Root("PurchaseManager").AddComponent<PurchaseManager>();
-        Root("Example").AddComponent<Example>();
+        Root("Example").AddComponent<Example>().androidGameId = "3456788";
         foreach (var r in roots)
             r.SetActive(true);
     }

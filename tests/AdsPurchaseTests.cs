@@ -26,6 +26,11 @@ public class AdsPurchaseTests
             Assert.True(JumperBhr.S.invincibleTimer > 4.9f && AudioSource.played.Contains("star"));
             Scene.NoExceptions();
         }
+        StageDirector.S.OnJumperDie();
+        Scene.Until(() => JumperBhr.S == null);
+        StageUI.S.noStarPanel.SetActive(true);
+        ShopTests.Item("AdStarItem").OnClickBuyBtn();
+        Assert.Equal((3, false), (ShopTests.Saved().starCount, StageUI.S.noStarPanel.activeSelf));
     }
 
     [Fact]

@@ -38,6 +38,11 @@ public class AudioTests
         am.PlayLoopSound("wind", wind);
         Assert.True(Playing(am, "wind").loop);
         Assert.Equal(4, am.gameObject.GetComponents<AudioSource>().Length);
+        am.SoundMute = true;
+        am.PlayLoopSound("rain", new AudioClip("rain"));
+        am.SoundVolume = 0.5f;
+        Assert.True(Playing(am, "wind").mute && Playing(am, "rain").mute && Playing(am, "wind").volume == 0.5f);
+        am.StopLoopSound("rain");
         am.StopLoopSound("wind");
         am.StopLoopSound("wind");
         EngineHost.Frame();

@@ -114,9 +114,7 @@ public class HazardTests
         Steps(30);
         Near(-0.707f, -0.707f, gun.transform.right);
         var shots = gb.baseShooter.GetComponentsInChildren<Rigidbody2D>().Select(b => b.velocity).ToArray();
-        Assert.Equal(2, shots.Length);
-        Near(2.828f, -2.828f, shots[0]);
-        Near(-2.828f, -2.828f, shots[1]);
+        Near(2.828f, -2.828f, Assert.Single(shots));
         Assert.Equal(new[] { "gun" }, AudioSource.played);
         Assert.Equal(1, anim.GetTriggerCount("fire"));
         Assert.Empty(flower.GetComponentsInChildren<BlackFlowerBulletBhr>());
@@ -192,6 +190,16 @@ public class HazardTests
         Assert.Equal(2, AudioSource.played.Count(c => c == "follower"));
         Assert.Equal(2, anim.GetTriggerCount("fire"));
         Killed(j, false);
+        var teacher = Scene.Go("Teacher", -4, 10);
+        teacher.tag = "Teacher";
+        teacher.SetActive(true);
+        var toTeacher = Object.Instantiate(prefab, new Vector3(-4, 8, 0), Quaternion.Euler(0, 0, 90)).transform;
+        Steps(5);
+        Assert.Equal(90f, toTeacher.eulerAngles.z, 1);
+        Object.Destroy(j.gameObject);
+        Steps(5);
+        Assert.Equal(90f, toTeacher.eulerAngles.z, 1);
+        Scene.NoExceptions();
     }
 
     [Fact]

@@ -53,5 +53,9 @@ public class VictoryTests
         EngineHost.Run(45);
         Assert.Equal(0f, mask.image.color.a);
         Scene.NoExceptions();
+        Scene.Start(Scene.Prefs);
+        EngineHost.Frame();
+        Assert.Equal(("bg3", 1920f), (GameBGCtr.S.img2.sprite.name, GameBGCtr.S.img2.transform.localPosition.y));
+        Scene.NoExceptions();
     }
 }

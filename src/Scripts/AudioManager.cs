@@ -22,9 +22,9 @@ public class AudioManager : MonoBehaviour
     private float m_SoundVolume;
     private float m_MusicVolume;
 
-    public bool SoundMute { get { return m_Sound.mute; } set { m_Sound.mute = value; PlayerPrefs.SetInt("Sound", value ? 1 : 0); } }
+    public bool SoundMute { get { return m_Sound.mute; } set { m_Sound.mute = value; foreach (AudioSource loop in soundLoopDic.Values) loop.mute = value; PlayerPrefs.SetInt("Sound", value ? 1 : 0); } }
     public bool MusicMute { get { return m_Music1.mute; } set { m_Music1.mute = m_Music2.mute = value; PlayerPrefs.SetInt("Music", value ? 1 : 0); } }
-    public float SoundVolume { get { return m_SoundVolume; } set { m_SoundVolume = value; m_Sound.volume = m_SoundVolume; } }
+    public float SoundVolume { get { return m_SoundVolume; } set { m_SoundVolume = value; m_Sound.volume = m_SoundVolume; foreach (AudioSource loop in soundLoopDic.Values) loop.volume = value; } }
     public float MusicVolume
     {
         get { return m_MusicVolume; }
@@ -77,6 +77,7 @@ public class AudioManager : MonoBehaviour
             newAudio.clip = clip;
             newAudio.loop = true;
             newAudio.volume = SoundVolume;
+            newAudio.mute = SoundMute;
             newAudio.Play();
             soundLoopDic.Add(id, newAudio);
         }

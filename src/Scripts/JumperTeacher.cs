@@ -121,12 +121,20 @@ public class JumperTeacher : MonoBehaviour
     
     public void Die()
     {
+        if (!notDie)
+        {
+            return;
+        }
         notDie = false;
         StartCoroutine(DieCoroutine());
     }
 
     public void FallDie()
     {
+        if (!notDie)
+        {
+            return;
+        }
         notDie = false;
         StartCoroutine(DieCoroutine());
     }

@@ -52,7 +52,7 @@ public class BombBhr : MonoBehaviour
             Vector3 position = transform.position;
             Vector3 direction = c.transform.position - position;
             Vector3 normal = direction.normalized;
-            JumperBhr.S.NoControl(playerNoControlTime);
+            if (c.CompareTag("Player")) JumperBhr.S.NoControl(playerNoControlTime);
             c.attachedRigidbody.velocity = normal * expSpeed;
             sr.enabled = false;
             selfCollider.enabled = false;

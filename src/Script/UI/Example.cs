@@ -4,6 +4,7 @@ using UnityEngine.Advertisements;
 public class Example : MonoBehaviour
 {
     public static Example S { get; private set; }
+    public string androidGameId;
 
     private void Awake()
     {
@@ -12,7 +13,7 @@ public class Example : MonoBehaviour
 
     public void LoadRewardAd()
     {
-        Advertisement.Initialize(StageUI.S.appleGameId);
+        Advertisement.Initialize(androidGameId);
         Advertisement.AddListener(StageUI.S);
     }
 

@@ -77,9 +77,12 @@ public class ShopItemCtr : MonoBehaviour
                 }
                 break;
         }
-        JumperBhr.S.Save("hp", 0);
-        JumperBhr.S.Save("star", 0);
-        JumperBhr.S.Save("bean", 0);
+        if (JumperBhr.S != null)
+        {
+            JumperBhr.S.Save("hp", 0);
+            JumperBhr.S.Save("star", 0);
+            JumperBhr.S.Save("bean", 0);
+        }
     }
 
     public ShopType shopType;

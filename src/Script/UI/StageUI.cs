@@ -204,15 +204,18 @@ public class StageUI : MonoBehaviour, IUnityAdsListener
         {
             PlayerDataManager.S.playerData.hpCount += adNum;
             PlayerDataManager.S.SavePlayerData();
-            JumperBhr.S.Save("hp", 0);
+            if (JumperBhr.S != null)
+            {
+                JumperBhr.S.Save("hp", 0);
+            }
         }
         else if (adBtnIndex == 2)
         {
             PlayerDataManager.S.playerData.starCount += adNum;
             PlayerDataManager.S.SavePlayerData();
-            JumperBhr.S.Save("star", 0);
             if (JumperBhr.S != null)
             {
+                JumperBhr.S.Save("star", 0);
                 JumperBhr.S.Invincible();
             }
         }

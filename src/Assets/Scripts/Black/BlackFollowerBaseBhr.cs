@@ -48,7 +48,7 @@ public class BlackFollowerBaseBhr : MonoBehaviour
             Vector2 delta = (Vector2)(position1 - position0);
             if (!(delta.x > halfSize.x || delta.x < -halfSize.x || delta.y > halfSize.y || delta.y < -halfSize.y))
             {
-                if (emitTimer >= 0.5f && isPlay)
+                if (emitTimer <= time && isPlay)
                 {
                     isPlay = false;
                     animator.SetTrigger("fire");

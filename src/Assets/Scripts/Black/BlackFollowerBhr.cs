@@ -18,13 +18,13 @@ public class BlackFollowerBhr : MonoBehaviour
         {
             teacher = GameObject.FindGameObjectWithTag("Teacher").transform;
         }
-        if(teacher!=null && (JumperBhr.S.transform.position - transform.position).magnitude >  (teacher.transform.position - transform.position).magnitude)
+        if(teacher!=null && (JumperBhr.S == null || (JumperBhr.S.transform.position - transform.position).magnitude >  (teacher.transform.position - transform.position).magnitude))
         {
             Vector2 normal = teacher.transform.position - transform.position;
             float angle = Vector2.SignedAngle(Vector3.right, normal);
             selfRigidbody.rotation = Mathf.MoveTowardsAngle(selfRigidbody.rotation, angle, angular * Time.fixedDeltaTime);
         }
-        if(JumperBhr.S!=null)
+        else if(JumperBhr.S!=null)
         {
             Vector2 normal = JumperBhr.S.transform.position - transform.position;
             float angle = Vector2.SignedAngle(Vector3.right, normal);

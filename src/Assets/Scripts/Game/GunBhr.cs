@@ -51,6 +51,7 @@ public class GunBhr : MonoBehaviour
                 Rigidbody2D b_Rigidbody = bullet.GetComponent<Rigidbody2D>();
                 b_Rigidbody.velocity = dir * shootSpeed;
                 AudioManager.Instance.PlaySound(clipShoot);
+                return;
             }
         }
         if (JumperBhr.S != null)

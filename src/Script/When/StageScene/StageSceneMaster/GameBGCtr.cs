@@ -69,9 +69,9 @@ public class GameBGCtr : MonoBehaviour
 
     public void OnTopComplete(SpriteRenderer sprite1, SpriteRenderer sprite2)
     {
-        sprite2.sprite = sprites[PlayerDataManager.S.playerData.saveIndex];
+        sprite2.sprite = sprites[PlayerDataManager.S.playerData.saveIndex == -10 ? sprites.Length - 1 : PlayerDataManager.S.playerData.saveIndex];
         //判断是不是最后一个
-        if (PlayerDataManager.S.playerData.saveIndex < sprites.Length -1)
+        if (PlayerDataManager.S.playerData.saveIndex >= 0 && PlayerDataManager.S.playerData.saveIndex < sprites.Length -1)
         {
             sprite1.sprite = sprites[PlayerDataManager.S.playerData.saveIndex + 1];
         }

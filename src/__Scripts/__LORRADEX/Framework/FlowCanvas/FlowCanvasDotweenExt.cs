@@ -86,13 +86,13 @@ public class DOPunchPositionNode : FlowControlNode {
         var loopCount = AddValueInput<int>("LoopCount").SetDefaultAndSerializedValue(1);
         var loopType = AddValueInput<LoopType>("LoopType").SetDefaultAndSerializedValue(LoopType.Restart);
         var delay = AddValueInput<float>("Delay");
-        AddValueInput<bool>("Snap");
+        var snap = AddValueInput<bool>("Snap");
 
         var outNode = AddFlowOutput("Out");
         var onComplete = AddFlowOutput("OnComplete");
         AddFlowInput("In", f =>
         {
-            transform.value.DOPunchPosition(endValue.value, durationOrSpeed.value, 10, 1f, false)
+            transform.value.DOPunchPosition(endValue.value, durationOrSpeed.value, 10, 1f, snap.value)
                 .SetRelative(relative.value)
                 .SetSpeedBased(speedBased.value)
                 .SetEase(ease.value)
