@@ -208,12 +208,12 @@ public class AudioManager : MonoBehaviour
             ChangeMusicVolume();
             m_Music2.clip = clip;
             m_Music2.Play();
-            float endRealTime = Time.realtimeSinceStartup;
-            float startRealTime = endRealTime + seconds;
+            float startRealTime = Time.realtimeSinceStartup;
+            float endRealTime = startRealTime + seconds;
             yield return null;
-            while (startRealTime > Time.realtimeSinceStartup)
+            while (endRealTime > Time.realtimeSinceStartup)
             {
-                float factor = (Time.realtimeSinceStartup - endRealTime) / seconds;
+                float factor = (Time.realtimeSinceStartup - startRealTime) / seconds;
                 m_MusicFactor2 = factor;
                 m_MusicFactor1 = 1 - factor;
                 ChangeMusicVolume();

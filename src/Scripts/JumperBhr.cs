@@ -233,7 +233,7 @@ public class JumperBhr : MonoBehaviour
             } 
             else if (type == "play") 
             {
-                if (PlayerDataManager.S.playerData.playCount < play - 1) {
+                if (PlayerDataManager.S.playerData.playCount < maxPlayCount - 1) {
                     PlayerDataManager.S.playerData.playCount += count;
                     PlayerDataManager.S.SavePlayerData ();
                     return true;
@@ -269,7 +269,7 @@ public class JumperBhr : MonoBehaviour
         return false;
     }
 
-    private int play = 8;
+    private int maxPlayCount = 8;
 
     private void OnCollisionStay2D(Collision2D c)
     {

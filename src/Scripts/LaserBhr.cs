@@ -33,12 +33,12 @@ public class LaserBhr : MonoBehaviour
 
                 if (hit.collider != null)
                 {
-                    Vector2 hitPointDistance = hit.point;
-                    positionList.Add(hitPointDistance);
+                    Vector2 hitPoint = hit.point;
+                    positionList.Add(hitPoint);
                     if (hit.collider.gameObject.layer == groundLayer)
                     {
-                        Vector2 uDirectionNew = Vector2.Reflect((hitPointDistance - uPosition).normalized, hit.normal);
-                        uPosition = hitPointDistance;
+                        Vector2 uDirectionNew = Vector2.Reflect((hitPoint - uPosition).normalized, hit.normal);
+                        uPosition = hitPoint;
                         uDirection = uDirectionNew;
                     }
                     else

@@ -21,13 +21,13 @@ public class LaserBhrAB : MonoBehaviour
         {
             lr.enabled = true;
             Vector2 uPosition = transform.position;
-            Vector3 v2 = laserB.position - laserA.position;
-            Vector2 uDirection = v2.normalized;
+            Vector3 aToB = laserB.position - laserA.position;
+            Vector2 uDirection = aToB.normalized;
             
             
             lr.SetPosition(0, uPosition);
             
-            RaycastHit2D hit = Physics2D.Raycast(uPosition, uDirection, v2.magnitude, layerMask.value);
+            RaycastHit2D hit = Physics2D.Raycast(uPosition, uDirection, aToB.magnitude, layerMask.value);
 
             if (hit.collider != null)
             {

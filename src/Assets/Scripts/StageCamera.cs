@@ -40,8 +40,8 @@ public class StageCamera : MonoBehaviour
 
             if (jumperMaxY > p.y + cameraUpLine)
             {
-                var __target = jumperMaxY - cameraUpLine;
-                p.y += (__target - p.y) * moveFactor;//update camera y position
+                var targetY = jumperMaxY - cameraUpLine;
+                p.y += (targetY - p.y) * moveFactor;//update camera y position
                 transform.position = p;
             }
 

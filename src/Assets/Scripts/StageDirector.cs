@@ -52,7 +52,7 @@ public class StageDirector : MonoBehaviour
             var prefab = Resources.Load<GameObject>($"Stages/Stage{index:000}m");
             if (test == false)
             {
-                StartCoroutine(PreloadStageAndUnloadCoroutine(index));
+                StartCoroutine(PreloadStageCoroutine(index));
 
                 if (prefab != null)
                 {
@@ -76,7 +76,7 @@ public class StageDirector : MonoBehaviour
         return stage;
     }
 
-    public IEnumerator PreloadStageAndUnloadCoroutine(int index)
+    public IEnumerator PreloadStageCoroutine(int index)
     {
         yield return new WaitForSecondsRealtime(1f);
 

@@ -109,13 +109,13 @@ public class StageUI : MonoBehaviour, IUnityAdsListener
         tipUI.SetActive(true);
     }
 
-    public void ShowAlertPanel(int x)
+    public void ShowAlertPanel(int index)
     {
-        if (x == 0)
+        if (index == 0)
         {
             noStarPanel.SetActive(true);
         }
-        else if (x == 1)
+        else if (index == 1)
         {
             noHpPanel.SetActive(true);
         }

@@ -48,12 +48,12 @@ public class TouchPad : MonoBehaviour , IPointerDownHandler, IPointerUpHandler
             {
                 for (int i = 0; i < Input.touchCount; i++)
                 {
-                    Touch touch = Input.GetTouch(i);
-                    if (touch.position.x < screenHalfWidth)
+                    Touch currentTouch = Input.GetTouch(i);
+                    if (currentTouch.position.x < screenHalfWidth)
                     {
                         touchLeft = true;
                     }
-                    if (touch.position.x > screenHalfWidth)
+                    if (currentTouch.position.x > screenHalfWidth)
                     {
                         touchRight = true;
                     }

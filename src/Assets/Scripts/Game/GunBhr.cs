@@ -48,8 +48,8 @@ public class GunBhr : MonoBehaviour
                 shootTimer = 0f;
                 Vector2 dir = offset.normalized;
                 GameObject bullet = Instantiate(prefabBullet, body.position, Quaternion.identity, baseShooter.transform);
-                Rigidbody2D b_Rigidbody = bullet.GetComponent<Rigidbody2D>();
-                b_Rigidbody.velocity = dir * shootSpeed;
+                Rigidbody2D bulletRigidbody = bullet.GetComponent<Rigidbody2D>();
+                bulletRigidbody.velocity = dir * shootSpeed;
                 AudioManager.Instance.PlaySound(clipShoot);
                 return;
             }
@@ -64,8 +64,8 @@ public class GunBhr : MonoBehaviour
                 shootTimer = 0f;
                 Vector2 dir = offset.normalized;
                 GameObject bullet = Instantiate(prefabBullet, body.position, Quaternion.identity, baseShooter.transform);
-                Rigidbody2D b_Rigidbody = bullet.GetComponent<Rigidbody2D>();
-                b_Rigidbody.velocity = dir * shootSpeed;
+                Rigidbody2D bulletRigidbody = bullet.GetComponent<Rigidbody2D>();
+                bulletRigidbody.velocity = dir * shootSpeed;
                 AudioManager.Instance.PlaySound(clipShoot);
             }
 
