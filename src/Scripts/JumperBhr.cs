@@ -88,7 +88,6 @@ public class JumperBhr : MonoBehaviour
     {
         if (collisionGroundCount == 0)
         {
-            Vector2 velocity = selfRigidbody.velocity;
             if (useAcc) {
                 inputAccX = Mathf.Lerp (inputAccX, Input.acceleration.x, accFilter);
             }
@@ -141,7 +140,7 @@ public class JumperBhr : MonoBehaviour
                 sr.transform.Find ("SunGlasses").GetComponent<SpriteRenderer>().flipX = false;
                 sr.transform.Find ("SunGlasses").localPosition = new Vector3 (0.12f, sr.transform.Find ("SunGlasses").localPosition.y, 0f);
             }
-            else if (faceX < -0)
+            else if (faceX < 0)
             {
                 sr.flipX = true;
 
@@ -292,14 +291,13 @@ public class JumperBhr : MonoBehaviour
     void FixedUpdate()
     {
         Vector2 velocity = selfRigidbody.velocity;
-        Vector2 position = (Vector2) transform.position;
+        Vector2 position = transform.position;
 
         // 着陆、运动等状态切换逻辑
         
         // foot trigger
         onWall = false;
-        int footCount;
-        footCount = Physics2D.BoxCastNonAlloc(position + footOffset, footSize, 0, Vector2.down, footResults, 0.02f, footLayerMask.value);
+        int footCount = Physics2D.BoxCastNonAlloc(position + footOffset, footSize, 0, Vector2.down, footResults, 0.02f, footLayerMask.value);
         for (int i = 0; i < footCount; i++)
         {
             if (footResults[i].normal.y > 0.707f)

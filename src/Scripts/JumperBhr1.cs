@@ -70,8 +70,6 @@ public class JumperBhr1 : MonoBehaviour
     {
         if (collisionGroundCount == 0)
         {
-            Vector2 velocity = selfRigidbody.velocity;
-
             inputAccX = Mathf.Lerp (inputAccX, Input.acceleration.x, accFilter);
             preferSpeedH = inputAccX * accFactor;
 
@@ -114,7 +112,7 @@ public class JumperBhr1 : MonoBehaviour
             {
                 sr.flipX = false;
             }
-            else if (faceX < -0)
+            else if (faceX < 0)
             {
                 sr.flipX = true;
             }

@@ -54,7 +54,7 @@ public class JumperTeacher : MonoBehaviour
     void FixedUpdate()
     {
         Vector2 velocity = selfRigidbody.velocity;
-        Vector2 position = (Vector2) transform.position;
+        Vector2 position = transform.position;
 
         // 着陆、运动等状态切换逻辑
         

@@ -8,7 +8,7 @@ public class StageAdapter : MonoBehaviour
     {
         var c = Camera.main;
 
-        vSize = referenceSize * ((float)Camera.main.pixelHeight / (float)Camera.main.pixelWidth);
+        vSize = referenceSize * ((float)Camera.main.pixelHeight / Camera.main.pixelWidth);
         
         c.orthographicSize = this.vSize * 0.5f;
     }

@@ -80,7 +80,7 @@ public class StageDirector : MonoBehaviour
     {
         yield return new WaitForSecondsRealtime(1f);
 
-        var newPrefab = Resources.LoadAsync<GameObject>($"Stages/Stage{index + 1:000}m");
+        Resources.LoadAsync<GameObject>($"Stages/Stage{index + 1:000}m");
     }
 
     public void RemoveStage(int index)
@@ -95,7 +95,7 @@ public class StageDirector : MonoBehaviour
     public void LoadStagesAndSetup(int stageIndex)
     {
         var current = LoadStage(stageIndex);
-        var post = LoadStage(stageIndex + 1);
+        LoadStage(stageIndex + 1);
         
         if (stageIndex != -1)
         {

@@ -7,8 +7,8 @@ public static class Startup
     public static void Initialize()
     {
         Application.targetFrameRate = 60;
-        GameObject go = Object.Instantiate(Resources.Load<GameObject>("GlobalInitialize/PlayerDataManager"));
-        go = Object.Instantiate(Resources.Load<GameObject>("GlobalInitialize/FullScreenMask"));
+        Object.Instantiate(Resources.Load<GameObject>("GlobalInitialize/PlayerDataManager"));
+        Object.Instantiate(Resources.Load<GameObject>("GlobalInitialize/FullScreenMask"));
         DOTween.Init(false, true, LogBehaviour.Default);
     }
 }

@@ -14,7 +14,7 @@ public static class DotweenExt
     public static TweenerCore<Vector3, Path, PathOptions> DOPathExt(this Rigidbody2D target,Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
     {
         if (resolution < 1) resolution = 1;
-        TweenerCore<Vector3, Path, PathOptions> t = DOTween.To(PathPlugin.Get(), () => (Vector3)target.position, x => target.position = (Vector2)x, new Path(pathType, path, resolution, gizmoColor), duration)
+        TweenerCore<Vector3, Path, PathOptions> t = DOTween.To(PathPlugin.Get(), () => target.position, x => target.position = x, new Path(pathType, path, resolution, gizmoColor), duration)
             .SetUpdate(UpdateType.Fixed)
             .SetTarget(target);
         t.plugOptions.isRigidbody = true;

@@ -40,7 +40,7 @@ public class BlackCrossBhr : MonoBehaviour
                 boxCollider2d.size = new Vector2(1.5f, 0.5f);
                 break;
             case 2:
-                boxCollider2d.offset = new Vector2(-0.0f, 0f);
+                boxCollider2d.offset = new Vector2(0f, 0f);
                 boxCollider2d.size = new Vector2(2.5f, 0.5f);
                 break;
         }

@@ -26,7 +26,7 @@ public class BlackFollowerBaseBhr : MonoBehaviour
             Vector3 position1 = teacher.transform.position;
             Vector2 halfSize = size * 0.5f;
 
-            Vector2 delta = (Vector2)(position1 - position0);
+            Vector2 delta = position1 - position0;
             if(!(delta.x > halfSize.x || delta.x < -halfSize.x || delta.y > halfSize.y || delta.y < -halfSize.y))
             {
                 if(emitTimer < 0)
@@ -45,7 +45,7 @@ public class BlackFollowerBaseBhr : MonoBehaviour
             Vector3 position1 = JumperBhr.S.transform.position;
             Vector2 halfSize = size * 0.5f;
 
-            Vector2 delta = (Vector2)(position1 - position0);
+            Vector2 delta = position1 - position0;
             if (!(delta.x > halfSize.x || delta.x < -halfSize.x || delta.y > halfSize.y || delta.y < -halfSize.y))
             {
                 if (emitTimer <= time && isPlay)

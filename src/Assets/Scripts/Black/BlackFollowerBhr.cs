@@ -30,7 +30,7 @@ public class BlackFollowerBhr : MonoBehaviour
             float angle = Vector2.SignedAngle(Vector3.right, normal);
             selfRigidbody.rotation = Mathf.MoveTowardsAngle(selfRigidbody.rotation, angle, angular * Time.fixedDeltaTime);
         }
-        selfRigidbody.position += new Vector2(speed * Mathf.Cos(0.017453292f * selfRigidbody.rotation) * Time.fixedDeltaTime, speed * Mathf.Sin(0.017453292f * selfRigidbody.rotation) * Time.fixedDeltaTime);
+        selfRigidbody.position += new Vector2(speed * Mathf.Cos(Mathf.Deg2Rad * selfRigidbody.rotation) * Time.fixedDeltaTime, speed * Mathf.Sin(Mathf.Deg2Rad * selfRigidbody.rotation) * Time.fixedDeltaTime);
     }
     private void OnTriggerEnter2D(Collider2D c)
     {

@@ -38,7 +38,6 @@ public class DOLocalMoveZNode : FlowControlNode
                 {
                     onComplete.Call(f);
                 });
-            ;
             outPort.Call(f);
         });
 

@@ -38,7 +38,6 @@ public class DOLocalRotateNode : FlowControlNode
                 {
                     onComplete.Call(f);
                 });
-            ;
             outPort.Call(f);
         });
 

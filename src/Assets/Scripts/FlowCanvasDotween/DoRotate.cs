@@ -38,7 +38,6 @@ public class DORotateNode : FlowControlNode
                 {
                     onComplete.Call(f);
                 });
-            ;
             outPort.Call(f);
         });
 

@@ -38,7 +38,6 @@ public class DOScaleNode : FlowControlNode
                 {
                     onComplete.Call(f);
                 });
-            ;
             outPort.Call(f);
         });
 

@@ -38,7 +38,6 @@ public class DOScaleXNode : FlowControlNode
                 {
                     onComplete.Call(f);
                 });
-            ;
             outPort.Call(f);
         });
 

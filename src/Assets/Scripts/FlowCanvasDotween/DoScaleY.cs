@@ -38,7 +38,6 @@ public class DOScaleYNode : FlowControlNode
                 {
                     onComplete.Call(f);
                 });
-            ;
             outPort.Call(f);
         });
 

@@ -38,7 +38,6 @@ public class DOScaleZNode : FlowControlNode
                 {
                     onComplete.Call(f);
                 });
-            ;
             outPort.Call(f);
         });
 

@@ -51,7 +51,7 @@ public class GameBGCtr : MonoBehaviour
         else if (img1.transform.localPosition == top)
         {
             img1.sortingOrder = -199;
-            img1.GetComponent<SpriteRenderer>().sprite = sprites[index];
+            img1.sprite = sprites[index];
             img1.transform.DOLocalMove(Vector3.zero, time2).SetEase(curve);
         }
 
@@ -62,7 +62,7 @@ public class GameBGCtr : MonoBehaviour
         else if (img2.transform.localPosition == top)
         {
             img2.sortingOrder = -199;
-            img2.GetComponent<SpriteRenderer>().sprite = sprites[index];
+            img2.sprite = sprites[index];
             img2.transform.DOLocalMove(Vector3.zero, time2).SetEase(curve);
         }
     }
