@@ -1,4 +1,4 @@
-// Tests of the reward ad and money purchase jobs: the shop's ad items and the store, through the host's scene.
+// Tests of the reward ad and money purchase: the shop's ad items and the store, through the host's scene.
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;

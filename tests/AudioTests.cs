@@ -1,4 +1,4 @@
-// Tests of the sounds and music job: AudioManager as the game calls it, with its error paths.
+// Tests of the sounds and music: AudioManager as the game calls it, with its error paths.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 10: dying and respawning at the last save point, eight tries, HP running out, stars making the jumper invincible.
+// Tests of dying and respawning at the last save point, eight tries, HP running out, stars making the jumper invincible.
 using System.Linq;
 using UnityEngine;
 using Xunit;

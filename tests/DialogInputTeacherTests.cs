@@ -1,4 +1,4 @@
-// Tests of the dialogs, gamepad input, teacher and first-jumper jobs, in the host's stage scene.
+// Tests of the dialogs, gamepad input, teacher and the first jumper, in the host's stage scene.
 using System;
 using System.Linq;
 using UnityEngine;

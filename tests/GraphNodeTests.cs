@@ -1,4 +1,4 @@
-// Tests of the graph nodes job: tween, audio and blackboard nodes run as a graph calls them.
+// Tests of the graph nodes: tween, audio and blackboard nodes run as a graph calls them.
 using FlowCanvas;
 using FlowCanvas.Nodes;
 using NodeCanvas.Framework;

@@ -1,4 +1,4 @@
-// Tests of the hazards and enemies job: each hazard built into the stage scene as its prefab holds it, run by frames.
+// Tests of the hazards and enemies: each hazard built into the stage scene as its prefab holds it, run by frames.
 using System.Linq;
 using UnityEngine;
 using Xunit;

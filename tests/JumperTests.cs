@@ -1,4 +1,4 @@
-// Issue 9: the jumper bounces (a cloud only while falling), is steered (keys, touch pad, mouse, tilt) and wraps; the camera follows it.
+// Tests of the jumper: it bounces (a cloud only while falling), is steered (keys, touch pad, mouse, tilt) and wraps; the camera follows it.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,4 @@
-// Issue 7: a new game starts at jumpInitPoint in stage -1 with stages -1, 0 and 1 loaded and the new PlayerData on the HUD.
+// Tests of a new game: it starts at jumpInitPoint in stage -1 with stages -1, 0 and 1 loaded and the new PlayerData on the HUD.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Tests of the props job: bombs, jellies, clay, moving platforms and other props built into the host's scene as a stage prefab holds them.
+// Tests of the props: bombs, jellies, clay, moving platforms and other props built into the host's scene as a stage prefab holds them.
 using System;
 using System.Collections.Generic;
 using DG.Tweening;

@@ -1,4 +1,4 @@
-// Issue 8: save points and stage streaming, resuming a saved game, and a level designer's test mode.
+// Tests of save points and stage streaming, resuming a saved game, and a level designer's test mode.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Tests of the beans, shop and HUD job: beans picked up in the host's scene, the shop with beans, the HUD and its panels.
+// Tests of the beans, shop and HUD: beans picked up in the host's scene, the shop with beans, the HUD and its panels.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

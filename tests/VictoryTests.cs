@@ -1,4 +1,4 @@
-// Issue 15: winning the game at the last stage's GamePass, and what a passed game shows (sunglasses, gun, background, mask back to the menu).
+// Tests of winning the game at the last stage's GamePass, and what a passed game shows (sunglasses, gun, background, mask back to the menu).
 using UnityEngine;
 using Xunit;
 
